@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.IO;
+using System.Windows.Forms;
+
+namespace Workbench.Plugins.Binary
+{
+	/// <summary>
+	/// Loads format handler plug-ins from a folder, builds a combined file-open filter from them
+	/// and opens a file with the handler that matches it.
+	/// </summary>
+	public class BinaryFileHandler
+	{
+		private bool _admin;
+		/// <summary>
+		/// Static, so every instance shares the key last passed to any constructor.
+		/// </summary>
+		private static String _blb = "";
+		private Dictionary<string, BinaryInfo> Binaries = new Dictionary<string, BinaryInfo>();
+		
+		public BinaryFileHandler(string blb, bool admin)
+		{
+			_blb = blb;
+			_admin = admin;
+		}
+
+		public BinaryFileHandler(string Path, string blb, bool admin)
+		{
+			_blb = blb;
+			_admin = admin;
+			LoadPlugins(Path, false);
+		}
+
+		public BinaryFileHandler(string Path, bool IncludeSubDirectories, string blb, bool admin)
+		{
+			_blb = blb;
+			_admin = admin;
+			LoadPlugins(Path, IncludeSubDirectories);
+		}
+
+		public void LoadPlugins(string Path, bool IncludeSubDirectories)
+		{
+			Assembly assembly;
+			Type[] types;
+			List<FileInfo> AllFiles = GetAllFiles(Path, IncludeSubDirectories);
+
+			// Reloading replaces every handler found earlier, and Index restarts at zero.
+			Binaries.Clear();
+
+			int Index = 0;
+
+			foreach (FileInfo FI in AllFiles)
+			{
+				try
+				{
+					assembly = Assembly.LoadFile(FI.FullName);
+					types = assembly.GetTypes();
+
+					foreach (Type t in types)
+					{
+						// Only concrete types that implement IBinary are registered; an interface
+						// declaring IBinary is skipped.
+						if ((t.GetInterface("IBinary") != null) && (!t.IsInterface))
+						{
+							// An instance is created here only to read its FileFilter; GetBinary
+							// creates a fresh one later.
+							Object o = Activator.CreateInstance(t);
+
+							BinaryInfo Info = new BinaryInfo();
+							FileVersionInfo VersionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
+
+							Info.TypeName = t.ToString();
+							Info.Name = VersionInfo.ProductName;
+							Info.Company = VersionInfo.CompanyName;
+							Info.Description = VersionInfo.FileDescription;
+							Info.Version = VersionInfo.FileVersion;
+							Info.FileFilter = ((IBinary)o).FileFilter;
+							Info.FileExtension = GetExtensions(Info.FileFilter);
+							Info.Path = assembly.Location;
+							// Index follows discovery order, which matches the order the handler
+							// filters are added to the dialog filter.
+							Info.Index = Index++;
+							// Keyed by product name, so a second handler with the same name throws
+							// and is dropped by the empty catch, as is any assembly that fails to
+							// load.
+							Binaries.Add(Info.Name, Info);
+						}
+					}
+				}
+				catch
+				{
+				}
+			}
+		}
+
+		public string GetFileFilter()
+		{
+			string FileFilter = "";
+			string AllFileFilter = "";
+			foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
+			{
+				FileFilter += Bin.Value.FileFilter + '|';
+				AllFileFilter += Bin.Value.FileExtension + ";";
+			}
+
+			FileFilter = FileFilter.TrimEnd('|');
+			AllFileFilter = AllFileFilter.TrimEnd(';');
+			if (AllFileFilter != "")
+			{
+				// Adds a leading "All Binary Files" entry, so in the dialog handler i sits at
+				// filter index i + 2.
+				FileFilter = "All Binary Files|" + AllFileFilter + "|" + FileFilter;
+			}
+			return FileFilter;
+		}
+
+		public IBinary GetBinary(int index)
+		{
+			IBinary BI = null;
+			Assembly assembly;
+			Object o;
+			foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
+			{
+				if (Bin.Value.Index == index)
+				{
+					assembly = Assembly.LoadFile(Binaries[Bin.Value.Name].Path);
+					o = Activator.CreateInstance(assembly.GetType(Binaries[Bin.Value.Name].TypeName));
+					BI = (IBinary)o;
+				}
+			}
+
+			return BI;
+		}
+
+		public IBinary GetBinary(string Name)
+		{
+			IBinary BI = null;
+			if (Binaries.ContainsKey(Name))
+			{
+				if (File.Exists(Binaries[Name].Path))
+				{
+					Assembly assembly = Assembly.LoadFile(Binaries[Name].Path);
+
+					Object o = Activator.CreateInstance(assembly.GetType(Binaries[Name].TypeName));
+					BI = (IBinary)o;
+				}
+			}
+
+			return BI;
+		}
+
+		public IBinary OpenFile()
+		{
+			IBinary BI = null;
+			OpenFileDialog OpenFileDialog1 = new OpenFileDialog();
+			OpenFileDialog1.Filter = GetFileFilter();
+			OpenFileDialog1.Title = "Select a source file";
+
+			if (OpenFileDialog1.ShowDialog() == DialogResult.OK)
+			{
+				Cursor.Current = Cursors.WaitCursor;
+				if (OpenFileDialog1.FilterIndex > 1)
+				{
+					// FilterIndex is 1-based and index 1 is the "All" entry, so index 2 maps to
+					// handler 0. A null from GetBinary makes the next line throw.
+					BI = GetBinary(OpenFileDialog1.FilterIndex - 2);
+					// Access mode and key must be set before Open so that the handler can decrypt
+					// while loading.
+					BI.SourceMode = _admin;
+                    BI.SetKey = _blb;                    
+                    BI.Open(OpenFileDialog1.FileName);
+				}
+				else
+				{
+					// With the "All" entry chosen, the handler is picked from the file extension.
+					BI = OpenFile(OpenFileDialog1.FileName);
+				}
+				Cursor.Current = Cursors.Default;
+			}
+			return BI;
+		}
+
+		public IBinary OpenFile(string fileName)
+		{
+			IBinary BI = null;
+			string Extension = Path.GetExtension(fileName);
+			if (Extension != null)
+			{
+				foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
+				{
+					// Plain substring test on the joined patterns, so ".hex" also matches a
+					// pattern such as "*.hexa".
+					if (Bin.Value.FileExtension.Contains(Extension))
+					{
+						BI = GetBinary(Bin.Key);
+						if (BI != null)
+						{
+                            BI.SourceMode = _admin;
+                            BI.SetKey = _blb;
+                           
+                            BI.Open(fileName);
+							// When Open fails the loop tries the next matching handler; if none
+							// succeeds, the last handler tried is returned in its unopened state.
+							if (BI.IsBinaryOpened)
+							{
+								break;
+							}
+						}
+					}
+				}
+			}
+			return BI;
+		}
+
+		private List<FileInfo> GetAllFiles(string Path, bool IncludeSubDirectories)
+		{
+			List<FileInfo> FileList = new List<FileInfo>();
+			DirectoryInfo DI = new DirectoryInfo(Path);
+			GetAllFiles(DI, FileList, IncludeSubDirectories);
+			return FileList;
+		}
+
+		private void GetAllFiles(DirectoryInfo dir, List<FileInfo> FileList, bool IncludeSubDirectories)
+		{
+			// Only *.dll files are searched; every other file in the folder is ignored.
+			foreach (FileInfo file in dir.GetFiles("*.dll"))
+			{
+				FileList.Add(file);
+			}
+			if (IncludeSubDirectories)
+			{
+				foreach (DirectoryInfo directory in dir.GetDirectories())
+				{
+					GetAllFiles(directory, FileList, IncludeSubDirectories);
+				}
+			}
+		}
+
+		private string GetExtensions(string fileFilter)
+		{
+			string AllExt = "";
+			string[] strRecords = fileFilter.Split('|');
+
+			// The filter alternates description|pattern, so the odd entries are the patterns. For
+			// "Hex|*.hex|S19|*.s19" this yields "*.hex|*.s19".
+			for (int Ext = 1; Ext < strRecords.Length; Ext += 2)
+			{
+				AllExt += strRecords[Ext] + "|";
+			}
+			AllExt = AllExt.TrimEnd('|');
+			return AllExt;
+		}
+	}
+}
