@@ -15,9 +15,9 @@ namespace Workbench.Plugins.Binary
 	{
 		private bool _admin;
 		/// <summary>
-		/// Static, so every instance shares the key last passed to any constructor.
+		/// Key this instance passes to its handlers before Open.
 		/// </summary>
-		private static String _blb = "";
+		private String _blb = "";
 		private Dictionary<string, BinaryInfo> Binaries = new Dictionary<string, BinaryInfo>();
 		
 		public BinaryFileHandler(string blb, bool admin)
@@ -61,8 +61,8 @@ namespace Workbench.Plugins.Binary
 					foreach (Type t in types)
 					{
 						// Only concrete types that implement IBinary are registered; an interface
-						// declaring IBinary is skipped.
-						if ((t.GetInterface("IBinary") != null) && (!t.IsInterface))
+						// or abstract class declaring IBinary is skipped.
+						if ((t.GetInterface("IBinary") != null) && (!t.IsInterface) && (!t.IsAbstract))
 						{
 							// An instance is created here only to read its FileFilter; GetBinary
 							// creates a fresh one later.
@@ -79,13 +79,13 @@ namespace Workbench.Plugins.Binary
 							Info.FileFilter = ((IBinary)o).FileFilter;
 							Info.FileExtension = GetExtensions(Info.FileFilter);
 							Info.Path = assembly.Location;
-							// Index follows discovery order, which matches the order the handler
-							// filters are added to the dialog filter.
-							Info.Index = Index++;
 							// Keyed by product name, so a second handler with the same name throws
 							// and is dropped by the empty catch, as is any assembly that fails to
 							// load.
 							Binaries.Add(Info.Name, Info);
+							// Index is taken only once the handler is registered, so it matches the
+							// order the handler filters are added to the dialog filter.
+							Info.Index = Index++;
 						}
 					}
 				}
@@ -244,12 +244,12 @@ namespace Workbench.Plugins.Binary
 			string[] strRecords = fileFilter.Split('|');
 
 			// The filter alternates description|pattern, so the odd entries are the patterns. For
-			// "Hex|*.hex|S19|*.s19" this yields "*.hex|*.s19".
+			// "Hex|*.hex|S19|*.s19" this yields "*.hex;*.s19".
 			for (int Ext = 1; Ext < strRecords.Length; Ext += 2)
 			{
-				AllExt += strRecords[Ext] + "|";
+				AllExt += strRecords[Ext] + ";";
 			}
-			AllExt = AllExt.TrimEnd('|');
+			AllExt = AllExt.TrimEnd(';');
 			return AllExt;
 		}
 	}

@@ -68,7 +68,7 @@ namespace Workbench.Plugins.Binary.Tests
 			Place(RawDll, "RawBinary.dll");
 			Place(FailingDll, "sub/Failing.dll");
 
-			Assert.Equal("All Binary Files|*.bin;*.hex;*.bin|Raw binary|*.bin|Hex|*.hex;*.bin",
+			Assert.Equal("All Binary Files|*.bin;*.hex;*.bin|Raw binary|*.bin|Hex|*.hex|Bin|*.bin",
 				new BinaryFileHandler(Root, true, "key", false).GetFileFilter());
 			Assert.Equal("", new BinaryFileHandler("key", false).GetFileFilter());
 		}
@@ -76,8 +76,11 @@ namespace Workbench.Plugins.Binary.Tests
 		[Fact]
 		public void GetBinary_GivesAFreshUnopenedHandlerByNameAndIndex()
 		{
-			Place(RawDll, "RawBinary.dll");
-			BinaryFileHandler Handler = new BinaryFileHandler(Root, "key", false);
+			// The same plug-in twice: the second copy is dropped and takes no index.
+			Place(RawDll, "a.dll");
+			Place(RawDll, "b.dll");
+			Place(FailingDll, "sub/Failing.dll");
+			BinaryFileHandler Handler = new BinaryFileHandler(Root, true, "key", false);
 
 			IBinary ByName = Handler.GetBinary(RawName);
 			Assert.True(ByName.Open(SampleFile("x.bin")));
@@ -87,8 +90,10 @@ namespace Workbench.Plugins.Binary.Tests
 			Assert.NotSame(ByIndex, Handler.GetBinary(0));
 			Assert.False(ByIndex.IsBinaryOpened);
 
+			Assert.Equal("Hex|*.hex|Bin|*.bin", Handler.GetBinary(1).FileFilter);
+
 			Assert.Null(Handler.GetBinary("Unknown"));
-			Assert.Null(Handler.GetBinary(1));
+			Assert.Null(Handler.GetBinary(2));
 		}
 
 		[Fact]
@@ -97,6 +102,8 @@ namespace Workbench.Plugins.Binary.Tests
 			Place(FailingDll, "Failing.dll");
 			Place(RawDll, "sub/RawBinary.dll");
 			BinaryFileHandler Handler = new BinaryFileHandler(Root, true, "key-A", true);
+			// A later instance keeps its own key.
+			new BinaryFileHandler("key-B", false);
 			string Bin = SampleFile("x.bin");
 
 			IBinary Opened = Handler.OpenFile(Bin);
