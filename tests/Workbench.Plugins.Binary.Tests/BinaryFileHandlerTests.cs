@@ -102,7 +102,7 @@ namespace Workbench.Plugins.Binary.Tests
 			Place(FailingDll, "Failing.dll");
 			Place(RawDll, "sub/RawBinary.dll");
 			BinaryFileHandler Handler = new BinaryFileHandler(Root, true, "key-A", true);
-			// A later instance keeps its own key.
+			// A later instance with another key leaves this one's key as it is.
 			new BinaryFileHandler("key-B", false);
 			string Bin = SampleFile("x.bin");
 
