@@ -190,9 +190,9 @@ namespace Workbench.Plugins.Binary
 			{
 				foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
 				{
-					// Plain substring test on the joined patterns, so ".hex" also matches a
-					// pattern such as "*.hexa".
-					if (Bin.Value.FileExtension.Contains(Extension))
+					// A handler matches when one of its patterns ends with the extension, in any letter
+					// case, so ".hex" matches "*.HEX" but not "*.hexa".
+					if (Array.Exists(Bin.Value.FileExtension.Split(';'), Pattern => Pattern.EndsWith(Extension, StringComparison.OrdinalIgnoreCase)))
 					{
 						BI = GetBinary(Bin.Key);
 						if (BI != null)

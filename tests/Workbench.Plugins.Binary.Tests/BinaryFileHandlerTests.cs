@@ -116,6 +116,9 @@ namespace Workbench.Plugins.Binary.Tests
 			Assert.Equal("True key-A", Failed.GetErrorMsg());
 
 			Assert.Null(Handler.OpenFile(Path.Combine(Root, "x.txt")));
+			// The extension is matched whole against each pattern, in any letter case.
+			Assert.True(Handler.OpenFile(SampleFile("Y.BIN")).IsBinaryOpened);
+			Assert.Null(Handler.OpenFile(SampleFile("y.b")));
 		}
 
 		[Fact]
