@@ -109,8 +109,8 @@ namespace Workbench.Plugins.Binary
 			AllFileFilter = AllFileFilter.TrimEnd(';');
 			if (AllFileFilter != "")
 			{
-				// Adds a leading "All Binary Files" entry, so in the dialog handler i sits at
-				// filter index i + 2.
+				// Adds a leading "All Binary Files" entry, so in the dialog the first handler's
+				// entries start at filter index 2.
 				FileFilter = "All Binary Files|" + AllFileFilter + "|" + FileFilter;
 			}
 			return FileFilter;
@@ -163,9 +163,19 @@ namespace Workbench.Plugins.Binary
 				Cursor.Current = Cursors.WaitCursor;
 				if (OpenFileDialog1.FilterIndex > 1)
 				{
-					// FilterIndex is 1-based and index 1 is the "All" entry, so index 2 maps to
-					// handler 0. A null from GetBinary makes the next line throw.
-					BI = GetBinary(OpenFileDialog1.FilterIndex - 2);
+					// FilterIndex is 1-based and index 1 is the "All" entry; from index 2 on, each
+					// handler takes one entry per description|pattern pair of its filter. A null from
+					// GetBinary makes the next line throw.
+					int Entry = OpenFileDialog1.FilterIndex - 2;
+					foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
+					{
+						Entry -= Bin.Value.FileFilter.Split('|').Length / 2;
+						if (Entry < 0)
+						{
+							BI = GetBinary(Bin.Value.Index);
+							break;
+						}
+					}
 					// Access mode and key must be set before Open so that the handler can decrypt
 					// while loading.
 					BI.SourceMode = _admin;

@@ -136,6 +136,8 @@ namespace Workbench.Plugins.Binary.Tests
 			IBinary ByEntry = ChooseInDialog(Handler, Bin, 3);
 			Assert.False(ByEntry.IsBinaryOpened);
 			Assert.Equal("False key", ByEntry.GetErrorMsg());
+			// The handler's second filter entry picks the same handler.
+			Assert.Equal("False key", ChooseInDialog(Handler, Bin, 4).GetErrorMsg());
 		}
 
 		/// <summary>
