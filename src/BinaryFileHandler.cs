@@ -189,6 +189,7 @@ namespace Workbench.Plugins.Binary
 				}
 				Cursor.Current = Cursors.Default;
 			}
+			OpenFileDialog1.Dispose();
 			return BI;
 		}
 
