@@ -172,7 +172,7 @@ namespace Workbench.Plugins.Binary
 						Entry -= Bin.Value.FileFilter.Split('|').Length / 2;
 						if (Entry < 0)
 						{
-							BI = GetBinary(Bin.Value.Index);
+							BI = GetBinary(Bin.Key);
 							break;
 						}
 					}
