@@ -17,25 +17,25 @@ namespace Workbench.Plugins.Binary
 		/// <summary>
 		/// Key this instance passes to its handlers before Open.
 		/// </summary>
-		private String _blb = "";
+		private String _key = "";
 		private Dictionary<string, BinaryInfo> Binaries = new Dictionary<string, BinaryInfo>();
 		
-		public BinaryFileHandler(string blb, bool admin)
+		public BinaryFileHandler(string key, bool admin)
 		{
-			_blb = blb;
+			_key = key;
 			_admin = admin;
 		}
 
-		public BinaryFileHandler(string Path, string blb, bool admin)
+		public BinaryFileHandler(string Path, string key, bool admin)
 		{
-			_blb = blb;
+			_key = key;
 			_admin = admin;
 			LoadPlugins(Path, false);
 		}
 
-		public BinaryFileHandler(string Path, bool IncludeSubDirectories, string blb, bool admin)
+		public BinaryFileHandler(string Path, bool IncludeSubDirectories, string key, bool admin)
 		{
-			_blb = blb;
+			_key = key;
 			_admin = admin;
 			LoadPlugins(Path, IncludeSubDirectories);
 		}
@@ -179,7 +179,7 @@ namespace Workbench.Plugins.Binary
 					// Access mode and key must be set before Open so that the handler can decrypt
 					// while loading.
 					BI.SourceMode = _admin;
-                    BI.SetKey = _blb;                    
+                    BI.SetKey = _key;                    
                     BI.Open(OpenFileDialog1.FileName);
 				}
 				else
@@ -209,7 +209,7 @@ namespace Workbench.Plugins.Binary
 						if (BI != null)
 						{
                             BI.SourceMode = _admin;
-                            BI.SetKey = _blb;
+                            BI.SetKey = _key;
                            
                             BI.Open(fileName);
 							// When Open fails the loop tries the next matching handler; if none
