@@ -120,14 +120,12 @@ namespace Workbench.Plugins.Binary
 		{
 			IBinary BI = null;
 			Assembly assembly;
-			Object o;
 			foreach (KeyValuePair<string, BinaryInfo> Bin in Binaries)
 			{
 				if (Bin.Value.Index == index)
 				{
-					assembly = Assembly.LoadFile(Binaries[Bin.Value.Name].Path);
-					o = Activator.CreateInstance(assembly.GetType(Binaries[Bin.Value.Name].TypeName));
-					BI = (IBinary)o;
+					assembly = Assembly.LoadFile(Bin.Value.Path);
+					BI = (IBinary)Activator.CreateInstance(assembly.GetType(Bin.Value.TypeName));
 				}
 			}
 
@@ -143,8 +141,7 @@ namespace Workbench.Plugins.Binary
 				{
 					Assembly assembly = Assembly.LoadFile(Binaries[Name].Path);
 
-					Object o = Activator.CreateInstance(assembly.GetType(Binaries[Name].TypeName));
-					BI = (IBinary)o;
+					BI = (IBinary)Activator.CreateInstance(assembly.GetType(Binaries[Name].TypeName));
 				}
 			}
 
